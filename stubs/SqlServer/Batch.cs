@@ -254,7 +254,6 @@ namespace SqlServer
                 Expect("add");
                 string column = Name();
                 Type();
-                Accept("not");
                 Accept("null");
                 return () =>
                 {
