@@ -147,15 +147,23 @@ namespace SetCALLALIO
         /// <summary>
         /// Runs the whole multi-statement script as one command inside one transaction. Any
         /// exception rolls it back, sets error and returns 0, so the caller must check error rather
-        /// than the count. The row count is the total reported by all the statements. A failure in
-        /// Open comes before the try, so it is not caught here.
+        /// than the count. The row count is the total reported by all the statements. A SqlException
+        /// from Open sets error too and returns 0.
         /// </summary>
         public int ExecuteSql(string SQLString, string connectionString, ref string error)
         {
             int rows = 0;
             using (SqlConnection connection = new SqlConnection(connectionString))
             {
-                connection.Open();
+                try
+                {
+                    connection.Open();
+                }
+                catch (System.Data.SqlClient.SqlException ex)
+                {
+                    error = ex.Message;
+                    return rows;
+                }
                 using (SqlTransaction trans = connection.BeginTransaction())
                 {
                     using (SqlCommand cmd = new SqlCommand())

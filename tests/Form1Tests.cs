@@ -123,6 +123,17 @@ namespace SetCALLALIO.Tests
         }
 
         [Fact]
+        public void UpgradeWithAFailingLoginShowsTheFailure()
+        {
+            using (Form1 form = Start("123456"))
+            {
+                Click(form, "btnGo");
+                Find(form, "txtPass").Text = "654321";
+                Assert.StartsWith("Login failed for user 'sa'.", Click(form, "btnExec"));
+            }
+        }
+
+        [Fact]
         public void UpgradeRollsBackAFailedMenuScriptAndStillAddsTheTables()
         {
             using (Form1 form = Start("123456"))
