@@ -132,8 +132,8 @@ namespace SetCALLALIO
                 try
                 {
                     connection.Open();
-                    SqlDataAdapter command = new SqlDataAdapter(SQLString, connection);
-                    command.Fill(ds, "ds");
+                    SqlDataAdapter adapter = new SqlDataAdapter(SQLString, connection);
+                    adapter.Fill(ds, "ds");
                     data = ds.Tables[0];
                     return data;
                 }
